@@ -165,7 +165,8 @@ public static class Host {
       GameObject g = GameObject.all[i];
       BubbleBehavior b = g.GetComponent<BubbleBehavior>();
       Text t = g.GetComponentInChildren<Text>();
-      if (!g.activeInHierarchy || ui != (g.GetComponent<Button>() != null)) {
+      bool clickable = ui ? g.GetComponent<Button>() != null : g.GetComponent<CircleCollider2D>() != null;
+      if (!g.activeInHierarchy || !clickable) {
         continue;
       }
       if (g.name == name || (b != null && b.work.GetName() == name) || (ui && t != null && t.text == name)) {

@@ -55,7 +55,7 @@ public class JobTests {
   }
 
   [Fact]
-  public void LoadsABubbleALineSizedAndColouredWithALabelThatFollows() {
+  public void LoadsABubblePerLineSizedAndColouredWithAFollowingLabel() {
     Assert.Equal(10, VisualizationManager.bubbles.Length);
     GameObject firefly = Work("Firefly");
     Assert.Equal(Mathf.Sqrt(5), firefly.transform.localScale.x);

@@ -1,5 +1,7 @@
 // Stand-in for Unity's UI and event system (Unity is not rebuilt here): only what src/Assets uses.
 using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events {
   public class UnityEvent {
@@ -42,11 +44,11 @@ namespace UnityEngine.UI {
   }
 
   // A click on the element: onClick fires on a left click.
-  public class Button : Behaviour, UnityEngine.EventSystems.IPointerClickHandler {
-    public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
+  public class Button : Behaviour, IPointerClickHandler {
+    public UnityEvent onClick = new UnityEvent();
 
-    public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) {
-      if (eventData.button == UnityEngine.EventSystems.PointerEventData.InputButton.Left) {
+    public void OnPointerClick(PointerEventData eventData) {
+      if (eventData.button == PointerEventData.InputButton.Left) {
         this.onClick.Invoke();
       }
     }
@@ -54,7 +56,7 @@ namespace UnityEngine.UI {
     // Each copy has its own listeners.
     internal override Component Clone() {
       Button b = (Button)base.Clone();
-      b.onClick = new UnityEngine.Events.UnityEvent();
+      b.onClick = new UnityEvent();
       return b;
     }
   }
