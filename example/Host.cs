@@ -199,7 +199,8 @@ public static class Host {
     ShowUi(UnityEngine.Object.FindObjectOfType<Canvas>().transform);
   }
 
-  // Shown texts, and boxes with their label, colour and height; bubble labels are shown with their bubbles.
+  // Shown texts (with the rotation of a turned icon), and boxes with their label, colour and height;
+  // bubble labels are shown with their bubbles.
   static void ShowUi(Transform t) {
     for (int i = 0; i < t.childCount; i++) {
       GameObject g = t.GetChild(i).gameObject;
@@ -212,7 +213,8 @@ public static class Host {
         Console.WriteLine(g.name + " \"" + g.GetComponentInChildren<Text>().text + "\" colour (" + c.r + ", " + c.g + ", " + c.b + ", " + c.a
           + ") height " + g.GetComponent<RectTransform>().offsetMax.y.ToString("0.##"));
       } else if (g.GetComponent<Text>() != null) {
-        Console.WriteLine(g.GetComponent<Text>().text);
+        Quaternion r = g.transform.parent.rotation;
+        Console.WriteLine(g.GetComponent<Text>().text + (r != Quaternion.identity ? " turned (" + r.x + ", " + r.y + ", " + r.z + ", " + r.w + ")" : ""));
       } else {
         ShowUi(g.transform);
       }

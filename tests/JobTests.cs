@@ -194,7 +194,9 @@ public class JobTests {
   public void InfoIconTogglesItsPanelAndTurns() {
     Host.Command("press ?");
     Assert.False(Named("Help").activeSelf);
-    Assert.True(Named("Info").transform.rotation != Quaternion.identity);
+    Quaternion turned = Named("Info").transform.rotation;
+    Assert.True(turned != Quaternion.identity);
+    Assert.Equal(1, turned.x * turned.x + turned.y * turned.y + turned.z * turned.z + turned.w * turned.w, 3);
     Host.Command("press ?");
     Assert.True(Named("Help").activeSelf);
     Assert.True(Named("Info").transform.rotation == Quaternion.identity);

@@ -16,7 +16,7 @@ public class InfoIcon : MonoBehaviour {
       this.hiders[i].SetActive(!this.hiders[i].activeInHierarchy);
     }
     if(this.gameObject.transform.rotation == startRot) {
-      this.gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+      this.gameObject.transform.rotation = new Quaternion(0, 0, 1, 0);
     } else {
       this.gameObject.transform.rotation = startRot;
     }
