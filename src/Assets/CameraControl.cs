@@ -12,24 +12,24 @@ public class CameraControl : MonoBehaviour {
 
   // Update is called once per frame
   void Update () {
-    Vector2 transform = new Vector2(0, 0);
+    Vector2 movement = Vector2.zero;
     if (Input.GetKey(KeyCode.W)) {
-      transform += Vector2.up * speed * Time.deltaTime;
+      movement += Vector2.up * speed * Time.deltaTime;
     }
 
     if (Input.GetKey(KeyCode.S)) {
-      transform += Vector2.down * speed * Time.deltaTime;
+      movement += Vector2.down * speed * Time.deltaTime;
     }
 
     if (Input.GetKey(KeyCode.A)) {
-      transform += Vector2.left * speed * Time.deltaTime;
+      movement += Vector2.left * speed * Time.deltaTime;
     }
 
     if (Input.GetKey(KeyCode.D)) {
-      transform += Vector2.right * speed * Time.deltaTime;
+      movement += Vector2.right * speed * Time.deltaTime;
     }
 
-    Vector3 vector = this.transform.position + new Vector3(transform.x, transform.y, 0);
+    Vector3 vector = this.transform.position + new Vector3(movement.x, movement.y, 0);
     if(vector.y > scanY) {
       vector.y = scanY;
     } else if (vector.y < -scanY) {
