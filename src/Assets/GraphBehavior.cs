@@ -50,16 +50,16 @@ public class GraphBehavior : MonoBehaviour {
     }
 
     VisualizationManager vm = FindObjectOfType<VisualizationManager>();
-    int top = this.tierCount[0];
-    if(top == 0) {
-      top++;
+    int max = this.tierCount[0];
+    if(max == 0) {
+      max++;
     }
-    if(top % 2 != 0) {
-      top++;
+    if(max % 2 != 0) {
+      max++;
     }
 
-    GameObject.FindGameObjectWithTag("Max").GetComponent<Text>().text = "" + top;
-    GameObject.FindGameObjectWithTag("Mid").GetComponent<Text>().text = "" + (top / 2.0f);
+    GameObject.FindGameObjectWithTag("Max").GetComponent<Text>().text = "" + max;
+    GameObject.FindGameObjectWithTag("Mid").GetComponent<Text>().text = "" + (max / 2.0f);
 
     for (int i = 0; i < this.bars.Length; i++) {
       MediaInfo info = this.topTier[i].GetComponent<BubbleBehavior>().work;
@@ -70,7 +70,7 @@ public class GraphBehavior : MonoBehaviour {
 
       RectTransform parentRect = bars[i].GetComponent<RectTransform>();
       float scale = (this.top - this.bottom);
-      parentRect.offsetMax = new Vector2(parentRect.offsetMax.x, this.bottom + (scale * this.tierCount[i] / top));
+      parentRect.offsetMax = new Vector2(parentRect.offsetMax.x, this.bottom + (scale * this.tierCount[i] / max));
     }
   }
 
