@@ -20,7 +20,7 @@ public class BubbleBehavior : MonoBehaviour {
     this.glow = this.transform.GetChild(0).GetComponent<SpriteRenderer>();
     this.myOverlay = Instantiate(textOverlay);
     this.myOverlay.transform.SetParent(FindObjectOfType<Canvas>().gameObject.transform);
-    this.myOverlay.transform.localScale = new Vector2(1.0f, 1.0f);
+    this.myOverlay.transform.localScale = Vector2.one;
   }
 
   void Update() {
@@ -77,7 +77,7 @@ public class BubbleBehavior : MonoBehaviour {
     if(n) {
       this.glow.color = this.glowColor;
     } else {
-      this.glow.color = new Color(0, 0, 0, 0);
+      this.glow.color = Color.clear;
     }
 
   }

@@ -18,7 +18,7 @@ public class KeyConstructor : MonoBehaviour {
       Color newColor = cList[i];
       newColor = new Color(newColor.r, newColor.g, newColor.b, 1.0f);
       me.GetComponentInChildren<UnityEngine.UI.Image>().color = newColor;
-      rect.localScale = new Vector3(1, 1, 1);
+      rect.localScale = Vector3.one;
     }
   }
 }

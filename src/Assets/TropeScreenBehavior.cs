@@ -21,7 +21,7 @@ public class TropeScreenBehavior : MonoBehaviour {
 
       RectTransform rect = dis.transform.GetComponent<RectTransform>();
       rect.localPosition = new Vector3(0, -35 + (-30 * i), 0);
-      rect.localScale = new Vector3(1, 1, 1);
+      rect.localScale = Vector3.one;
     }
   }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine {
     }
 
     public static Vector2 zero { get { return new Vector2(0, 0); } }
+    public static Vector2 one { get { return new Vector2(1, 1); } }
     public static Vector2 up { get { return new Vector2(0, 1); } }
     public static Vector2 down { get { return new Vector2(0, -1); } }
     public static Vector2 left { get { return new Vector2(-1, 0); } }
@@ -39,6 +40,7 @@ namespace UnityEngine {
     }
 
     public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+    public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 
     // As Unity: a vector too short to have a direction gives zero.
     public Vector3 normalized {
@@ -89,6 +91,8 @@ namespace UnityEngine {
       this.b = b;
       this.a = a;
     }
+
+    public static Color clear { get { return new Color(0, 0, 0, 0); } }
   }
 
   public static class Mathf {
