@@ -47,7 +47,7 @@ public class MediaInfo {
         count++;
       }
     }
-    return (float)count / (float)tropes.Length;
+    return (float)count / tropes.Length;
   }
 
   public string[] GetSimilarTropes(MediaInfo other) {
