@@ -114,8 +114,8 @@ public class VisualizationManager : MonoBehaviour {
   void DrawLines() {
     for(int m = 0; m < bubbles.Length; m++) {
       for(int n = m + 1; n < bubbles.Length; n++) {
-          GameObject ts = Instantiate(connection);
-          ConnectionInfo ci = ts.GetComponent<ConnectionInfo>();
+          GameObject line = Instantiate(connection);
+          ConnectionInfo ci = line.GetComponent<ConnectionInfo>();
         ci.SetPoints(bubbles[m], bubbles[n], this.GetRawSimValue(bubbles[m], bubbles[n]));
       }
     }
