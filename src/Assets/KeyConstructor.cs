@@ -11,13 +11,13 @@ public class KeyConstructor : MonoBehaviour {
     string[] typelist = FindObjectOfType<VisualizationManager>().mediaTypes;
     for(int i = 0; i < typelist.Length; i++) {
       Instantiate(entry).transform.SetParent(this.gameObject.transform);
-      GameObject me = this.gameObject.transform.GetChild(this.transform.childCount - 1).gameObject;
-      RectTransform rect = me.GetComponent<RectTransform>();
+      GameObject keyEntry = this.gameObject.transform.GetChild(this.transform.childCount - 1).gameObject;
+      RectTransform rect = keyEntry.GetComponent<RectTransform>();
       rect.localPosition = new Vector3(0 + this.properPlacement.x, (i * -30) + this.properPlacement.y, 0);
-      me.GetComponentInChildren<UnityEngine.UI.Text>().text = typelist[i];
+      keyEntry.GetComponentInChildren<UnityEngine.UI.Text>().text = typelist[i];
       Color newColor = cList[i];
       newColor = new Color(newColor.r, newColor.g, newColor.b, 1.0f);
-      me.GetComponentInChildren<UnityEngine.UI.Image>().color = newColor;
+      keyEntry.GetComponentInChildren<UnityEngine.UI.Image>().color = newColor;
       rect.localScale = Vector3.one;
     }
   }

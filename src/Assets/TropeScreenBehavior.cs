@@ -16,10 +16,10 @@ public class TropeScreenBehavior : MonoBehaviour {
     GameObject.FindGameObjectWithTag("TropeTitle").GetComponent<Text>().text = "Tropes shared between \"" + VisualizationManager.lureBubble.GetComponent<BubbleBehavior>().work.GetName() + "\" and \"" + VisualizationManager.castBubble.GetComponent<BubbleBehavior>().work.GetName() + "\"";
     for(int i = 0; i < tropes.Length; i++) {
       Instantiate(tropeBox).transform.SetParent(this.gameObject.transform);
-      GameObject dis = this.transform.GetChild(this.transform.childCount - 1).gameObject;
-      dis.GetComponentInChildren<Text>().text = tropes[i];
+      GameObject box = this.transform.GetChild(this.transform.childCount - 1).gameObject;
+      box.GetComponentInChildren<Text>().text = tropes[i];
 
-      RectTransform rect = dis.transform.GetComponent<RectTransform>();
+      RectTransform rect = box.transform.GetComponent<RectTransform>();
       rect.localPosition = new Vector3(0, -35 + (-30 * i), 0);
       rect.localScale = Vector3.one;
     }
