@@ -1,4 +1,4 @@
-// The rules that every job rests on: how a CSV line is read and how works are compared.
+// The rules that the map rests on: how a CSV line is read and how works are compared.
 using Xunit;
 
 public class MediaInfoTests {

@@ -1,4 +1,4 @@
-// One test a job of ../shared/jobs.md, through the example's scene, frames and input.
+// One test for each thing the map does, driven through the example's scene, frames and input.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,11 +8,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests {
+public class MapTests {
   StringWriter output = new StringWriter();
   VisualizationManager manager;
 
-  public JobTests() {
+  public MapTests() {
     VisualizationManager.lureBubble = null;
     VisualizationManager.castBubble = null;
     CanvasManager.Clear();
