@@ -31,8 +31,7 @@ public class VisualizationManager : MonoBehaviour {
     for(int i = 0; i < csvl; i++) {
       GameObject bubble = Instantiate(mediaBubbleTemplate);
       bubble.transform.position = new Vector2(i % 4, i / 4);
-      MediaInfo temp = new MediaInfo(csv[i]);
-      bubble.GetComponent<BubbleBehavior>().SetWork(temp);
+      bubble.GetComponent<BubbleBehavior>().SetWork(new MediaInfo(csv[i]));
       bubbles[i] = bubble;
     }
     DrawLines();
@@ -147,8 +146,7 @@ public class VisualizationManager : MonoBehaviour {
   }
 
   float GetSimDistance(GameObject a, GameObject b) {
-    float v = GetRawSimValue(a, b);
-    return 1 - v;
+    return 1 - GetRawSimValue(a, b);
   }
 
   public static Boolean Selected(GameObject g) {
